@@ -758,11 +758,12 @@ namespace WLKBI2CS_Configuration
                 cbInterface.SelectedIndex = 0;  // set to I2C at start
                 cbBitOrder.SelectedIndex = 0;
                 load_i2c_addresses();
-
-                reconnectToolStripMenuItem_Click(sender, e);
-                // Places the SPI mode box at the same height as the I2C address box.
+                // Places the SPI mode box at the same height as the I2C address box. Mode 0 is
+                // chosen before reconnecting, so that the mode read from the encoder stands.
                 cbSpiMode.Top = cbI2Cadr.Top;
                 cbSpiMode.SelectedIndex = 0;
+
+                reconnectToolStripMenuItem_Click(sender, e);
 
                 VerifyMessage.Text = "";
 
@@ -772,6 +773,9 @@ namespace WLKBI2CS_Configuration
 
                 // Set only when every step above succeeds; any exception leaves it false.
                 init_complete = true;
+                // Shows the fields of the interface read from the encoder and rechecks for changes,
+                // which the handler skipped while init_complete was false.
+                cbInterface_SelectedIndexChanged(sender, e);
             }
             catch (Exception ex)
             {

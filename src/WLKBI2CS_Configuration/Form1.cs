@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 
@@ -228,6 +229,231 @@ namespace WLKBI2CS_Configuration
         {
             get { return this.Pullups_changed; }
             set { this.Pullups_changed = value; }
+        }
+    }
+
+    public partial class Form1 : Form
+    {
+        const int numkeys = 128;
+        // Keys are defined up to F24 (entry 111); setup_Fkeys blanks the entries from here on.
+        const int MAX_KEYS = 112;
+        KBKey[] keydef = new KBKey[numkeys];
+        KBKey[] rdkey = new KBKey[numkeys];
+        bool connected = false;
+        bool init_complete = false;
+        bool debug = false;
+        // The encoder's reply, appended by read_serial; senders empty it before they write.
+        string recstring = "";
+        Settings device_settings = new Settings();
+        string hex_characters = "0123456789ABCDEF";
+
+        public Form1()
+        {
+            InitializeComponent();
+            // SerialPort.DataReceived is not raised everywhere (Mono never raises it), and the
+            // senders sleep on the form's thread while they wait, so a timer off that thread
+            // collects the reply.
+            System.Timers.Timer reader = new System.Timers.Timer(10);
+            reader.Elapsed += read_serial;
+            components.Add(reader);
+            reader.Start();
+        }
+
+        private void read_serial(object sender, EventArgs e)
+        {
+            try
+            {
+                if (serialPort1.IsOpen)
+                {
+                    string s = serialPort1.ReadExisting();
+                    if (s.Length > 0) recstring += s;
+                }
+            }
+            catch
+            {
+                // The form's thread may close or reopen the port at any time.
+            }
+        }
+
+        private int getbaudint(string baud)
+        {
+            return Convert.ToInt32(baud);
+        }
+
+        private void AddToListBox(string s)
+        {
+            listBox1.Items.Add(s);
+            listBox1.TopIndex = listBox1.Items.Count - 1;
+        }
+
+        /// <summary>
+        /// The key buttons and Program Key work only while the port is open.
+        /// </summary>
+        private void enable_buttons(bool enable)
+        {
+            groupBoxKeys.Enabled = enable;
+            btnProgramKey.Enabled = enable;
+        }
+
+        private void reconnectToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            setup_serial();
+            connected = serialPort1.IsOpen;
+            enable_buttons(connected);
+            if (connected)
+            {
+                get_interface_settings();
+            }
+        }
+
+        /// <summary>
+        /// Sends the settings query of get_interface_settings and returns the six-character reply,
+        /// padded with spaces when the encoder answers less.
+        /// </summary>
+        private string read_interface_settings()
+        {
+            byte[] buffer = { (byte)'/', (byte)'I', 5, 0, 0 };
+            buffer[4] = compute_checksum(buffer, 4);
+            recstring = "";
+            serialPort1.Write(buffer, 0, 5);
+            Thread.Sleep(Math.Max(20, (10000 / serialPort1.BaudRate) * 25 * 2));
+            AddToListBox("RECVD: " + recstring);
+            return recstring.PadRight(6);
+        }
+
+        private string get_interface()
+        {
+            return read_interface_settings().Substring(0, 1);
+        }
+
+        private string get_I2C_address()
+        {
+            return read_interface_settings().Substring(1, 2);
+        }
+
+        private string get_spi_mode()
+        {
+            return read_interface_settings().Substring(3, 2);
+        }
+
+        /// <summary>
+        /// One button per key-table entry with a legend, in table order, 13 to a row. An entry with
+        /// no output character cannot be reprogrammed.
+        /// </summary>
+        private void setup_keys()
+        {
+            int n = 0;
+            for (int i = 0; i < numkeys; ++i)
+            {
+                string legend = keydef[i].GetKeyLegend();
+                if (legend == "")
+                {
+                    continue;
+                }
+                Button b = new Button();
+                b.Text = legend;
+                b.Tag = keydef[i].GetOutStr() == "" ? "NO_ASSIGN" : legend;
+                b.SetBounds(8 + (n % 13) * 78, 20 + (n / 13) * 29, 72, 25);
+                b.Click += kb_Click;
+                groupBoxKeys.Controls.Add(b);
+                ++n;
+            }
+            groupBoxKeys.Height = 28 + ((n + 12) / 13) * 29;
+        }
+
+        /// <summary>
+        /// Each character goes out as one byte, and the frame's length byte counts the value and
+        /// six more bytes.
+        /// </summary>
+        private OverrideError check_override(string s)
+        {
+            if (s.Length == 0)
+            {
+                return new OverrideError("Enter a value for the key", false, 0);
+            }
+            for (int i = 0; i < s.Length; ++i)
+            {
+                if (s[i] > '\u00FF')
+                {
+                    return new OverrideError("Character cannot be sent", false, i);
+                }
+            }
+            if (s.Length + 6 > 255)
+            {
+                return new OverrideError("Value too long", false, 249);
+            }
+            return new OverrideError("", true, 0);
+        }
+
+        private void btnProgramKey_Click(object sender, EventArgs e)
+        {
+            float sleeptime;
+            string value = textBox3.Text;
+            int k = Array.FindIndex(keydef, d => d.GetKeyLegend() != "" && d.GetKeyLegend() == textBox2.Text);
+            if (k < 0)
+            {
+                VerifyMessage.Text = "Select a key to program first";
+                return;
+            }
+            OverrideError check = check_override(value);
+            if (!check.GetStatus())
+            {
+                VerifyMessage.Text = check.GetDescription() + " at position " + check.GetPosition();
+                return;
+            }
+
+            try
+            {
+                AddToListBox("Program Key " + textBox2.Text);
+
+                // '/', 'K', length, HID code, the value one byte a character, 0, checksum.
+                byte[] sbuffer = new byte[value.Length + 6];
+                sbuffer[0] = (byte)'/';
+                sbuffer[1] = (byte)'K';
+                sbuffer[2] = (byte)sbuffer.Length;
+                sbuffer[3] = keydef[k].GetHIDcode();
+                for (int i = 0; i < value.Length; ++i)
+                {
+                    sbuffer[4 + i] = (byte)value[i];
+                }
+                sbuffer[sbuffer.Length - 2] = 0;
+                sbuffer[sbuffer.Length - 1] = compute_checksum(sbuffer, sbuffer.Length - 1);
+
+                recstring = "";
+
+                if (serialPort1.IsOpen == false)
+                {
+                    serialPort1.Open();
+                }
+
+                serialPort1.Write(sbuffer, 0, sbuffer.Length);
+                AddToListBox("Sent /K{" + string.Format("{0:X2}", sbuffer[2]) + "}{" + string.Format("{0:X2}", sbuffer[3]) + "}"
+                    + value + "{00}{" + string.Format("{0:X2}", sbuffer[sbuffer.Length - 1]) + "}");
+
+                // Two byte times for each byte sent, at least 5 ms, plus 100 ms.
+                sleeptime = (((10000 / serialPort1.BaudRate) * sbuffer.Length * 2));
+                if (sleeptime < 5)
+                {
+                    sleeptime = 5;
+                }
+                sleeptime += 100;
+                Thread.Sleep((int)(sleeptime));
+
+                AddToListBox("RECVD: " + recstring);
+                if (recstring == "ACK")
+                {
+                    VerifyMessage.Text = textBox2.Text + " programmed";
+                }
+                else
+                {
+                    VerifyMessage.Text = "Programming " + textBox2.Text + " failed";
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Error programming key " + ex.Message);
+            }
+            groupBoxKeys.Visible = true;
         }
     }
 }
