@@ -175,7 +175,7 @@ namespace WLKBI2CS_Configuration
 
         private void update_interface()
         {
-            byte test;
+            byte interface_digit;
             byte[] sbuffer = new byte[8];
             float sleeptime = 200;
 
@@ -188,7 +188,7 @@ namespace WLKBI2CS_Configuration
             try
             {
                 // The interface index is sent as an ASCII digit, so index 2 becomes '2' (0x32).
-                test = (byte)(cbInterface.SelectedIndex + 48);
+                interface_digit = (byte)(cbInterface.SelectedIndex + 48);
                 AddToListBox("Change Active Interface ");
 
                 // Frame layout: '/', command letter, total frame length, payload, a 0 byte, then
@@ -196,7 +196,7 @@ namespace WLKBI2CS_Configuration
                 sbuffer[0] = (byte)'/';
                 sbuffer[1] = (byte)'I';
                 sbuffer[2] = (byte)6;
-                sbuffer[3] = (byte)test;
+                sbuffer[3] = (byte)interface_digit;
                 sbuffer[4] = 0;
                 sbuffer[5] = compute_checksum(sbuffer, 5);
 
@@ -210,7 +210,7 @@ namespace WLKBI2CS_Configuration
                 }
 
                 serialPort1.Write(sbuffer, 0, 6);
-                AddToListBox("Sent /I{06}{" + string.Format("{0:X2}", (byte)test) + "}{00}{" + string.Format("{0:X2}", sbuffer[5]) + "}");
+                AddToListBox("Sent /I{06}{" + string.Format("{0:X2}", (byte)interface_digit) + "}{00}{" + string.Format("{0:X2}", sbuffer[5]) + "}");
 
                 // 10000 / BaudRate is integer division, so any rate above 10000 gives 0 and the
                 // floor below takes over. At 9600 baud this is 1*10*2 = 20, plus 100 gives a 120
@@ -228,7 +228,7 @@ namespace WLKBI2CS_Configuration
                 // that was sent.
                 if (recstring == "ACK")
                 {
-                    if (get_interface()[0] == (byte)test)
+                    if (get_interface()[0] == (byte)interface_digit)
                     {
                         AddToListBox("Success");
                     }
@@ -268,7 +268,7 @@ namespace WLKBI2CS_Configuration
         {
             byte i2c_addr;
             float sleeptime = 300;
-            string temp;
+            string reply;
             byte[] buffer = new byte[6];
 
             try
@@ -300,7 +300,7 @@ namespace WLKBI2CS_Configuration
                 Thread.Sleep((int)(sleeptime));
 
                 AddToListBox("RECVD: " + recstring);
-                temp = recstring;
+                reply = recstring;
 
                 // The reply is six ASCII characters: interface digit, two hex digits of the I2C
                 // address, SPI mode digit, bit order digit, pull-up digit. Anything past the sixth
@@ -308,9 +308,9 @@ namespace WLKBI2CS_Configuration
                 // index 2, bit order index 0, pull-ups index 1. A field that fails its check is
                 // logged and leaves its previous device_settings value and combo selection in
                 // place.
-                if (temp.Length >= 6)
+                if (reply.Length >= 6)
                 {
-                    char c = temp[0];
+                    char c = reply[0];
                     if (c == '0' || c == '1' || c == '2')
                     {
                         // Assigning SelectedIndex raises SelectedIndexChanged while
@@ -323,8 +323,8 @@ namespace WLKBI2CS_Configuration
                     {
                         AddToListBox("Invalid Interface");
                     }
-                    char a = temp[1];
-                    char b = temp[2];
+                    char a = reply[1];
+                    char b = reply[2];
                     // The high nibble is read as a decimal digit. The low nibble accepts '0'-'9'
                     // or uppercase 'A'-'F' as the character code minus 55, so 'A' gives 10.
                     i2c_addr = (byte)((((byte)a - 48) * 16));
@@ -340,7 +340,7 @@ namespace WLKBI2CS_Configuration
                     {
                         AddToListBox("I2C Address out of range");
                     }
-                    c = temp[3];
+                    c = reply[3];
                     if (c == '0' || c == '1' || c == '2')
                     {
                         cbSpiMode.SelectedIndex = c - 48;
@@ -350,7 +350,7 @@ namespace WLKBI2CS_Configuration
                     {
                         AddToListBox("Invalid SPI Mode");
                     }
-                    c = recstring[4];
+                    c = reply[4];
                     if (c == '0' || c == '1')
                     {
                         cbBitOrder.SelectedIndex = c - 48;
@@ -360,7 +360,7 @@ namespace WLKBI2CS_Configuration
                     {
                         AddToListBox("Invalid SPI Bit Order");
                     }
-                    c = temp[5];
+                    c = reply[5];
                     if (c == '0' || c == '1')
                     {
                         cbPullups.SelectedIndex = c - 48;
@@ -388,7 +388,7 @@ namespace WLKBI2CS_Configuration
 
         private void update_interface_settings()
         {
-            byte test;
+            byte interface_digit;
             byte[] sbuffer = new byte[12];
             float sleeptime = 200;
 
@@ -400,15 +400,14 @@ namespace WLKBI2CS_Configuration
 
             // Interface, SPI mode, bit order and pull-ups are sent as ASCII digits. The I2C
             // address is sent as a raw byte, so combo index 0 sends 0x08.
-            byte Iface_Select = (byte)cbInterface.SelectedIndex;
-            byte old_spi_mode = (byte)(cbSpiMode.SelectedIndex + 48);
-            byte old_bit_order = (byte)(cbBitOrder.SelectedIndex + 48);
+            byte spi_mode_digit = (byte)(cbSpiMode.SelectedIndex + 48);
+            byte bit_order_digit = (byte)(cbBitOrder.SelectedIndex + 48);
             byte I2C_address = (byte)(cbI2Cadr.SelectedIndex + 8);
-            byte old_pullups = (byte)(cbPullups.SelectedIndex + 48);
+            byte pullups_digit = (byte)(cbPullups.SelectedIndex + 48);
 
             try
             {
-                test = (byte)(cbInterface.SelectedIndex + 48);
+                interface_digit = (byte)(cbInterface.SelectedIndex + 48);
                 AddToListBox("Update Interface Settings");
 
                 // The frame is ten bytes: '/', 'I', length 10, interface digit, raw address, SPI
@@ -416,11 +415,11 @@ namespace WLKBI2CS_Configuration
                 sbuffer[0] = (byte)'/';
                 sbuffer[1] = (byte)'I';
                 sbuffer[2] = (byte)10;
-                sbuffer[3] = (byte)test;
+                sbuffer[3] = (byte)interface_digit;
                 sbuffer[4] = I2C_address;
-                sbuffer[5] = old_spi_mode;
-                sbuffer[6] = old_bit_order;
-                sbuffer[7] = old_pullups;
+                sbuffer[5] = spi_mode_digit;
+                sbuffer[6] = bit_order_digit;
+                sbuffer[7] = pullups_digit;
                 sbuffer[8] = 0;
                 sbuffer[9] = compute_checksum(sbuffer, 9);
 
@@ -432,11 +431,11 @@ namespace WLKBI2CS_Configuration
                 }
 
                 serialPort1.Write(sbuffer, 0, 10);
-                AddToListBox("Sent /I{0A}{" + string.Format("{0:X2}", (byte)test) + "}{" 
+                AddToListBox("Sent /I{0A}{" + string.Format("{0:X2}", (byte)interface_digit) + "}{" 
                     + string.Format("{0:X2}", I2C_address) + "}{"
-                    + string.Format("{0:X2}", old_spi_mode) + "}{"
-                    + string.Format("{0:X2}", old_bit_order) + "}{"
-                    + string.Format("{0:X2}", old_pullups) + "}{00}{"
+                    + string.Format("{0:X2}", spi_mode_digit) + "}{"
+                    + string.Format("{0:X2}", bit_order_digit) + "}{"
+                    + string.Format("{0:X2}", pullups_digit) + "}{00}{"
                     + string.Format("{0:X2}", sbuffer[9]) + "}");
 
                 // At 9600 baud this is 60 + 200 = 260 ms, and above 10000 baud it is 20 + 200 =
@@ -481,7 +480,7 @@ namespace WLKBI2CS_Configuration
 
         private void update_i2c_address()
         {
-            byte test;
+            byte address;
             byte[] sbuffer = new byte[8];
             float sleeptime = 200;
 
@@ -495,13 +494,13 @@ namespace WLKBI2CS_Configuration
             {
                 // The combo text is parsed as hexadecimal. Text that is not hex, or that exceeds
                 // 0xFF, throws and is reported by the catch below.
-                test = Convert.ToByte(cbI2Cadr.Text, 16);
+                address = Convert.ToByte(cbI2Cadr.Text, 16);
                 AddToListBox("Update I2C Address ");
 
                 sbuffer[0] = (byte)'/';
                 sbuffer[1] = (byte)'A';
                 sbuffer[2] = (byte)6;
-                sbuffer[3] = (byte)test;
+                sbuffer[3] = (byte)address;
                 sbuffer[4] = 0;
                 sbuffer[5] = compute_checksum(sbuffer, 5);
 
@@ -513,7 +512,7 @@ namespace WLKBI2CS_Configuration
                 }
 
                 serialPort1.Write(sbuffer, 0, 6);
-                AddToListBox("Sent /A{06}{" + string.Format("{0:X2}", (byte)test) + "}{00}{" + string.Format("{0:X2}", sbuffer[5]) + "}");
+                AddToListBox("Sent /A{06}{" + string.Format("{0:X2}", (byte)address) + "}{00}{" + string.Format("{0:X2}", sbuffer[5]) + "}");
 
                 // At 9600 baud this gives 24 + 100 = 124 ms. Above 10000 baud the 5 ms floor gives
                 // 105 ms.
@@ -597,12 +596,12 @@ namespace WLKBI2CS_Configuration
                 AddToListBox("RECVD: " + recstring);
                 // The check compares a two-character string, mode digit then bit order digit, e.g.
                 // "10" for mode index 1 and order index 0.
-                var mybyte = get_spi_mode();
-                var cm = "";
-                cm += (char)(mode);
-                cm += (char)(order);
+                var read_back = get_spi_mode();
+                var expected = "";
+                expected += (char)(mode);
+                expected += (char)(order);
 
-                if (mybyte == cm)
+                if (read_back == expected)
                 {
                     AddToListBox("Success");
                 }
