@@ -177,7 +177,7 @@ namespace WLKBI2CS_Configuration
         {
             byte interface_digit;
             byte[] sbuffer = new byte[8];
-            float sleeptime = 200;
+            int sleeptime;
 
             if (!connected)
             {
@@ -195,8 +195,8 @@ namespace WLKBI2CS_Configuration
                 // the checksum. In every sender the length byte equals the count passed to Write.
                 sbuffer[0] = (byte)'/';
                 sbuffer[1] = (byte)'I';
-                sbuffer[2] = (byte)6;
-                sbuffer[3] = (byte)interface_digit;
+                sbuffer[2] = 6;
+                sbuffer[3] = interface_digit;
                 sbuffer[4] = 0;
                 sbuffer[5] = compute_checksum(sbuffer, 5);
 
@@ -210,25 +210,25 @@ namespace WLKBI2CS_Configuration
                 }
 
                 serialPort1.Write(sbuffer, 0, 6);
-                AddToListBox("Sent /I{06}{" + string.Format("{0:X2}", (byte)interface_digit) + "}{00}{" + string.Format("{0:X2}", sbuffer[5]) + "}");
+                AddToListBox("Sent /I{06}{" + string.Format("{0:X2}", interface_digit) + "}{00}{" + string.Format("{0:X2}", sbuffer[5]) + "}");
 
                 // 10000 / BaudRate is integer division, so any rate above 10000 gives 0 and the
                 // floor below takes over. At 9600 baud this is 1*10*2 = 20, plus 100 gives a 120
                 // ms wait. At 115200 baud it is 5 + 100 = 105 ms.
-                sleeptime = (((10000 / serialPort1.BaudRate) * 10 * 2));
+                sleeptime = 10000 / serialPort1.BaudRate * 10 * 2;
                 if (sleeptime < 5)
                 {
                     sleeptime = 5;
                 }
                 sleeptime += 100;
-                Thread.Sleep((int)(sleeptime));
+                Thread.Sleep(sleeptime);
 
                 AddToListBox("RECVD: " + recstring);
                 // Success needs both the ACK and a read-back whose first byte equals the digit
                 // that was sent.
                 if (recstring == "ACK")
                 {
-                    if (get_interface()[0] == (byte)interface_digit)
+                    if (get_interface()[0] == interface_digit)
                     {
                         AddToListBox("Success");
                     }
@@ -267,7 +267,7 @@ namespace WLKBI2CS_Configuration
         private void get_interface_settings()
         {
             byte i2c_addr;
-            float sleeptime = 300;
+            int sleeptime;
             string reply;
             byte[] buffer = new byte[6];
 
@@ -277,8 +277,8 @@ namespace WLKBI2CS_Configuration
 
                 buffer[0] = (byte)'/';
                 buffer[1] = (byte)'I';
-                buffer[2] = (byte)(5);
-                buffer[3] = (byte)(0);
+                buffer[2] = 5;
+                buffer[3] = 0;
                 buffer[4] = compute_checksum(buffer, 4);
 
                 if (serialPort1.IsOpen == false)
@@ -292,12 +292,12 @@ namespace WLKBI2CS_Configuration
 
                 // This wait uses the same integer division but adds no margin. 9600 baud gives 50
                 // ms, and any rate above 10000 gives the 20 ms floor.
-                sleeptime = (((10000 / serialPort1.BaudRate) * 25 * 2));
+                sleeptime = 10000 / serialPort1.BaudRate * 25 * 2;
                 if (sleeptime < 20)
                 {
                     sleeptime = 20;
                 }
-                Thread.Sleep((int)(sleeptime));
+                Thread.Sleep(sleeptime);
 
                 AddToListBox("RECVD: " + recstring);
                 reply = recstring;
@@ -316,7 +316,7 @@ namespace WLKBI2CS_Configuration
                         // Assigning SelectedIndex raises SelectedIndexChanged while
                         // device_settings is only partly updated. The clear_change_bits call at
                         // the end resets any change flags set in the meantime.
-                        cbInterface.SelectedIndex = (byte)c - 48;
+                        cbInterface.SelectedIndex = c - 48;
                         device_settings.interface_select = (byte)cbInterface.SelectedIndex;
                     }
                     else
@@ -327,9 +327,9 @@ namespace WLKBI2CS_Configuration
                     char b = reply[2];
                     // The high nibble is read as a decimal digit. The low nibble accepts '0'-'9'
                     // or uppercase 'A'-'F' as the character code minus 55, so 'A' gives 10.
-                    i2c_addr = (byte)((((byte)a - 48) * 16));
-                    if (b <= '9') i2c_addr = (byte)(i2c_addr + ((byte)b - 48));
-                    else i2c_addr = (byte)(i2c_addr + ((byte)b - 55));
+                    i2c_addr = (byte)((a - 48) * 16);
+                    if (b <= '9') i2c_addr = (byte)(i2c_addr + b - 48);
+                    else i2c_addr = (byte)(i2c_addr + b - 55);
                     // The accepted range 8..119 matches the combo mapping index = address - 8.
                     if (i2c_addr >= 8 && i2c_addr <= 119)
                     {
@@ -390,7 +390,7 @@ namespace WLKBI2CS_Configuration
         {
             byte interface_digit;
             byte[] sbuffer = new byte[12];
-            float sleeptime = 200;
+            int sleeptime;
 
             if (!connected)
             {
@@ -414,8 +414,8 @@ namespace WLKBI2CS_Configuration
                 // mode digit, bit order digit, pull-up digit, 0, checksum.
                 sbuffer[0] = (byte)'/';
                 sbuffer[1] = (byte)'I';
-                sbuffer[2] = (byte)10;
-                sbuffer[3] = (byte)interface_digit;
+                sbuffer[2] = 10;
+                sbuffer[3] = interface_digit;
                 sbuffer[4] = I2C_address;
                 sbuffer[5] = spi_mode_digit;
                 sbuffer[6] = bit_order_digit;
@@ -431,7 +431,7 @@ namespace WLKBI2CS_Configuration
                 }
 
                 serialPort1.Write(sbuffer, 0, 10);
-                AddToListBox("Sent /I{0A}{" + string.Format("{0:X2}", (byte)interface_digit) + "}{" 
+                AddToListBox("Sent /I{0A}{" + string.Format("{0:X2}", interface_digit) + "}{" 
                     + string.Format("{0:X2}", I2C_address) + "}{"
                     + string.Format("{0:X2}", spi_mode_digit) + "}{"
                     + string.Format("{0:X2}", bit_order_digit) + "}{"
@@ -441,14 +441,14 @@ namespace WLKBI2CS_Configuration
                 // At 9600 baud this is 60 + 200 = 260 ms, and above 10000 baud it is 20 + 200 =
                 // 220 ms. The reply has to arrive within this wait because recstring is read only
                 // once.
-                sleeptime = (((10000 / serialPort1.BaudRate) * 30 * 2));
+                sleeptime = 10000 / serialPort1.BaudRate * 30 * 2;
                 if (sleeptime < 20)
                 {
                     sleeptime = 20;
                 }
                 sleeptime += 200;
 
-                Thread.Sleep((int)(sleeptime));
+                Thread.Sleep(sleeptime);
 
                 AddToListBox("RECVD: " + recstring);
                 // The settings are copied from the combo boxes only on ACK. Otherwise
@@ -482,7 +482,7 @@ namespace WLKBI2CS_Configuration
         {
             byte address;
             byte[] sbuffer = new byte[8];
-            float sleeptime = 200;
+            int sleeptime;
 
             if (!connected)
             {
@@ -499,8 +499,8 @@ namespace WLKBI2CS_Configuration
 
                 sbuffer[0] = (byte)'/';
                 sbuffer[1] = (byte)'A';
-                sbuffer[2] = (byte)6;
-                sbuffer[3] = (byte)address;
+                sbuffer[2] = 6;
+                sbuffer[3] = address;
                 sbuffer[4] = 0;
                 sbuffer[5] = compute_checksum(sbuffer, 5);
 
@@ -512,17 +512,17 @@ namespace WLKBI2CS_Configuration
                 }
 
                 serialPort1.Write(sbuffer, 0, 6);
-                AddToListBox("Sent /A{06}{" + string.Format("{0:X2}", (byte)address) + "}{00}{" + string.Format("{0:X2}", sbuffer[5]) + "}");
+                AddToListBox("Sent /A{06}{" + string.Format("{0:X2}", address) + "}{00}{" + string.Format("{0:X2}", sbuffer[5]) + "}");
 
                 // At 9600 baud this gives 24 + 100 = 124 ms. Above 10000 baud the 5 ms floor gives
                 // 105 ms.
-                sleeptime = (((10000 / serialPort1.BaudRate) * 12 * 2));
+                sleeptime = 10000 / serialPort1.BaudRate * 12 * 2;
                 if (sleeptime < 5)
                 {
                     sleeptime = 5;
                 }
                 sleeptime += 100;
-                Thread.Sleep((int)(sleeptime));
+                Thread.Sleep(sleeptime);
 
                 AddToListBox("RECVD: " + recstring);
                 // Success depends on string equality between the read-back and the combo text, not
@@ -548,7 +548,7 @@ namespace WLKBI2CS_Configuration
 
         private void update_spi_mode()
         {
-            float sleeptime = 300;
+            int sleeptime;
             byte mode = (byte)cbSpiMode.SelectedIndex;
             byte order = (byte)cbBitOrder.SelectedIndex;
             byte[] buffer = new byte[8];
@@ -568,10 +568,10 @@ namespace WLKBI2CS_Configuration
 
                 buffer[0] = (byte)'/';
                 buffer[1] = (byte)'M';
-                buffer[2] = (byte)(7);
-                buffer[3] = (byte)(mode);
-                buffer[4] = (byte)(order);
-                buffer[5] = (byte)(0);
+                buffer[2] = 7;
+                buffer[3] = mode;
+                buffer[4] = order;
+                buffer[5] = 0;
                 buffer[6] = compute_checksum(buffer, 6);
 
                 recstring = "";
@@ -581,25 +581,25 @@ namespace WLKBI2CS_Configuration
                     serialPort1.Open();
                 }
                 serialPort1.Write(buffer, 0, 7);
-                AddToListBox("Sent /M{06}" + (char)(mode) + (char)(order) + "{00}{" + string.Format("{0:X2}", buffer[5]) + "}");
+                AddToListBox("Sent /M{06}" + (char)mode + (char)order + "{00}{" + string.Format("{0:X2}", buffer[5]) + "}");
 
                 // The timing matches update_i2c_address: 124 ms at 9600 baud, 105 ms above 10000
                 // baud.
-                sleeptime = (((10000 / serialPort1.BaudRate) * 12 * 2));
+                sleeptime = 10000 / serialPort1.BaudRate * 12 * 2;
                 if (sleeptime < 5)
                 {
                     sleeptime = 5;
                 }
                 sleeptime += 100;
-                Thread.Sleep((int)(sleeptime));
+                Thread.Sleep(sleeptime);
 
                 AddToListBox("RECVD: " + recstring);
                 // The check compares a two-character string, mode digit then bit order digit, e.g.
                 // "10" for mode index 1 and order index 0.
                 var read_back = get_spi_mode();
                 var expected = "";
-                expected += (char)(mode);
-                expected += (char)(order);
+                expected += (char)mode;
+                expected += (char)order;
 
                 if (read_back == expected)
                 {

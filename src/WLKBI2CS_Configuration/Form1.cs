@@ -387,7 +387,7 @@ namespace WLKBI2CS_Configuration
 
         private void btnProgramKey_Click(object sender, EventArgs e)
         {
-            float sleeptime;
+            int sleeptime;
             string value = textBox3.Text;
             int k = Array.FindIndex(keydef, d => d.GetKeyLegend() != "" && d.GetKeyLegend() == textBox2.Text);
             if (k < 0)
@@ -431,13 +431,13 @@ namespace WLKBI2CS_Configuration
                     + value + "{00}{" + string.Format("{0:X2}", sbuffer[sbuffer.Length - 1]) + "}");
 
                 // Two byte times for each byte sent, at least 5 ms, plus 100 ms.
-                sleeptime = (((10000 / serialPort1.BaudRate) * sbuffer.Length * 2));
+                sleeptime = 10000 / serialPort1.BaudRate * sbuffer.Length * 2;
                 if (sleeptime < 5)
                 {
                     sleeptime = 5;
                 }
                 sleeptime += 100;
-                Thread.Sleep((int)(sleeptime));
+                Thread.Sleep(sleeptime);
 
                 AddToListBox("RECVD: " + recstring);
                 if (recstring == "ACK")
