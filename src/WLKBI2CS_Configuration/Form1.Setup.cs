@@ -753,9 +753,9 @@ namespace WLKBI2CS_Configuration
                 clearcheck.Visible = debug;
                 CommClear.Visible = debug;
 
-                // Index 0 selects I2C, per the comment. The address list is filled just after, so
-                // cbI2Cadr has items before reconnecting.
-                cbInterface.SelectedIndex = 0;  // set to I2C at start
+                // Index 0 is Serial, until reconnecting reads the encoder's interface. The address
+                // list is filled just after, so cbI2Cadr has items before reconnecting.
+                cbInterface.SelectedIndex = 0;  // set to Serial at start
                 cbBitOrder.SelectedIndex = 0;
                 load_i2c_addresses();
                 // Places the SPI mode box at the same height as the I2C address box. Mode 0 is
