@@ -768,7 +768,7 @@ namespace WLKBI2CS_Configuration
                 VerifyMessage.Text = "";
 
                 groupBoxKeys.Width = 1028;
-                setup_keys();
+                setup_key_buttons();
                 textBox3.Focus();
 
                 // Set only when every step above succeeds; any exception leaves it false.

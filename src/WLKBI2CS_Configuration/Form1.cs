@@ -340,7 +340,7 @@ namespace WLKBI2CS_Configuration
         /// One button per key-table entry with a legend, in table order, 13 to a row. An entry with
         /// no output character cannot be reprogrammed.
         /// </summary>
-        private void setup_keys()
+        private void setup_key_buttons()
         {
             int n = 0;
             for (int i = 0; i < numkeys; ++i)
