@@ -128,8 +128,9 @@ public class FormTests
                 Assert.Equal(combo == "cbI2Cadr" ? value - 8 : value, Get<ComboBox>(form, combo).SelectedIndex);
                 Assert.Equal((byte)value, Prop(settings, setting));
             }
-            // The fields of SPI are shown and nothing is pending.
+            // The fields of SPI are shown, the I2C address is hidden, and nothing is pending.
             Assert.True(Get<ComboBox>(form, "cbSpiMode").Visible && Get<ComboBox>(form, "cbBitOrder").Visible);
+            Assert.False(Get<ComboBox>(form, "cbI2Cadr").Visible);
             Assert.False(Get<Button>(form, "btnUpdateI2C").Enabled);
             Assert.False(Get<System.Windows.Forms.Timer>(form, "PA_timer").Enabled);
         }

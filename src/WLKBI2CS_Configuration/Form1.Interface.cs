@@ -133,6 +133,7 @@ namespace WLKBI2CS_Configuration
                     lbli2c.Visible = true;
                     lblBitOrder.Visible = true;
                     cbBitOrder.Visible = true;
+                    cbI2Cadr.Visible = false;
                     cbSpiMode.Visible = true;
                     btnUpdateI2C.Enabled = false;
                     PA_timer.Enabled = false;
@@ -314,8 +315,8 @@ namespace WLKBI2CS_Configuration
                     if (c == '0' || c == '1' || c == '2')
                     {
                         // Assigning SelectedIndex raises SelectedIndexChanged while
-                        // device_settings is only partly updated. The clear_change_bits call at
-                        // the end resets any change flags set in the meantime.
+                        // device_settings is only partly updated. The end of this method resets
+                        // any change flags, update button and indicator set in the meantime.
                         cbInterface.SelectedIndex = c - 48;
                         device_settings.interface_select = (byte)cbInterface.SelectedIndex;
                     }
@@ -375,9 +376,12 @@ namespace WLKBI2CS_Configuration
                 {
                     AddToListBox("Invalid Response");
                 }
-                // This runs even after a short or invalid reply, so the change flags are cleared
-                // no matter how much was parsed.
+                // This runs even after a short or invalid reply, so the change flags, the update
+                // button and the blinking indicator are cleared no matter how much was parsed.
                 clear_change_bits();
+                btnUpdateI2C.Enabled = false;
+                PA_timer.Enabled = false;
+                tbUpdate.Visible = false;
             }
             catch (Exception ex)
             {

@@ -797,12 +797,14 @@ namespace WLKBI2CS_Configuration
             {
                 // Drawn through CreateGraphics, so the outline is not kept and a repaint of the
                 // group box erases it. Errors are ignored.
-                Pen p = new Pen(Color.Black, 4);
-                Graphics gr = gb.CreateGraphics();
-                gr.DrawLine(p, 0, 0, gb.Width, 0);
-                gr.DrawLine(p, gb.Width, 0, gb.Width, gb.Height);
-                gr.DrawLine(p, 0, gb.Height, gb.Width, gb.Height);
-                gr.DrawLine(p, 0, 0, 0, gb.Height);
+                using (Pen p = new Pen(Color.Black, 4))
+                using (Graphics gr = gb.CreateGraphics())
+                {
+                    gr.DrawLine(p, 0, 0, gb.Width, 0);
+                    gr.DrawLine(p, gb.Width, 0, gb.Width, gb.Height);
+                    gr.DrawLine(p, 0, gb.Height, gb.Width, gb.Height);
+                    gr.DrawLine(p, 0, 0, 0, gb.Height);
+                }
             }
             catch
             {
